@@ -11,7 +11,7 @@ namespace Google.Play.Games.Logging
     {
         private readonly string _name;
 
-        public Logger(string name)
+        private Logger(string name)
         {
             this._name = name;
         }

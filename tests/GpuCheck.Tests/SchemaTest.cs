@@ -1,4 +1,3 @@
-using Google.Play.Games.GpuCheck;
 using Google.Play.Games.Shared.V1;
 using Google.Protobuf;
 using Xunit;
