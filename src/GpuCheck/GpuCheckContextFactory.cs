@@ -5,7 +5,6 @@ using System.Diagnostics;
 using System.Runtime.InteropServices;
 using Google.Hpe.Utils;
 using Google.Play.Games.Ipc;
-using Microsoft.Win32.SafeHandles;
 
 namespace Google.Play.Games.GpuCheck
 {
