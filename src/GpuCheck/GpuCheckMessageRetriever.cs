@@ -145,8 +145,7 @@ namespace Google.Play.Games.GpuCheck
 
             // The transport takes ownership of the resources; disposing it stops the process and
             // releases the pipe.
-            GpuMessageResultTransport gpuMessageResultTransport = new(gpuCheckResources, this._processExitDelay, processExitedWithDelay, outPipeOpenTask, protocol, cancellationToken);
-            return gpuMessageResultTransport;
+            return new GpuMessageResultTransport(gpuCheckResources, this._processExitDelay, processExitedWithDelay, outPipeOpenTask, protocol, cancellationToken);
         }
 
         /// <summary>
@@ -315,7 +314,7 @@ namespace Google.Play.Games.GpuCheck
                     }
 
                     // convert non-cancellation exception to GpuCheckMessageResult failure
-                    GpuCheckMessageResult failureMessage = new()
+                    return new GpuCheckMessageResult
                     {
                         Failure = new GpuCheckMessageResult.Types.Failure
                         {
@@ -323,28 +322,22 @@ namespace Google.Play.Games.GpuCheck
                                 .NamedPipeReadError,
                         },
                     };
-                    return failureMessage;
                 }
 
                 // We received a message, but it failed to parse
                 if (protoMessage == null)
                 {
                     _log.Info($"Failed to parse the incoming message from the GPU check process.");
-                    GpuCheckMessageResult failureMessage = new()
+                    return new GpuCheckMessageResult
                     {
                         Failure = new GpuCheckMessageResult.Types.Failure
                         {
                             Reason = GpuCheckMessageResult.Types.Failure.Types.Reason.MessageParseError,
                         },
                     };
-                    return failureMessage;
                 }
 
-                GpuCheckMessageResult message = new();
-                // readTask has already completed, so awaiting it again returns the same message
-                // without another read.
-                message.Value = await readTask;
-                return message;
+                return new GpuCheckMessageResult { Value = protoMessage };
             }
         }
 
